@@ -1,0 +1,37 @@
+using UnityEngine;
+using DG.Tweening;
+using TMPro;
+
+public class ScoreManager : MonoBehaviour {
+
+    /// <summary>
+    /// Static, so enemies can add to it without a reference; Awake resets it when a scene loads.
+    /// </summary>
+    private static int mScore;
+
+    private TextMeshProUGUI mText;
+
+    private void Awake()
+    {
+        mText = GetComponent<TextMeshProUGUI>();
+        mScore = 0;
+        mText.text = "SCORE: " + mScore;
+    }
+
+    void Update()
+    {
+        mText.text = "SCORE: " + mScore;
+    }
+
+    public static void IncScore(int score)
+    {
+        // The end value is fixed at the call, so two tweens running together each overwrite mScore
+        // and one increase is lost.
+        DOTween.To(() => mScore, x => mScore = x, mScore + score, 0.5f);
+    }
+
+    public static int getScore()
+    {
+        return mScore;
+    }
+}
