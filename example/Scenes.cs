@@ -74,8 +74,8 @@ public class Stage
     {
         PlayerLoop.Reset();
         Host.Make("GroundA", 5, -0.5f).Box(30, 1, false).gameObject.layer = LayerMask.NameToLayer("Ground");
-        Host.Make("GroundB", 41.5f, -0.5f).Box(37, 1, false).gameObject.layer = LayerMask.NameToLayer("Ground");
-        Host.Make("Pit", 21.5f, -4).Box(3, 2, true).gameObject.AddComponent<GameOverArea>();
+        Host.Make("GroundB", 41, -0.5f).Box(38, 1, false).gameObject.layer = LayerMask.NameToLayer("Ground");
+        Host.Make("Pit", 21, -4).Box(2, 2, true).gameObject.AddComponent<GameOverArea>();
         Host.Make("GameManager").AddComponent<GameManager>();
         mScore = Text("Score", null);
         mScore.AddComponent<ScoreManager>();
@@ -89,7 +89,7 @@ public class Stage
         mOverlay = Host.Make("DamageImage").AddComponent<Image>();
 
         mPlayer = Body("Player", 0, "Player", Controller(new IdleBehaviour(), true));
-        mPlayer.Add<PlayerMovement>(m => (m.mSpeed, m.mInAirSpeed) = (5f, 5f));
+        mPlayer.Add<PlayerMovement>(m => (m.mSpeed, m.mInAirSpeed) = (5f, 4f));
         mPlayer.Add<PlayerHealth>(h =>
         {
             h.mHpSlider = Host.Make("HpBar").AddComponent<Slider>();
@@ -236,7 +236,7 @@ public class TweenScene
     public TweenScene()
     {
         PlayerLoop.Reset();
-        (mCubeA, mCubeB, mTarget) = (Host.Make("CubeA", -3).transform, Host.Make("CubeB", 3).transform, Host.Make("Target", 0, -3).transform);
+        (mCubeA, mCubeB, mTarget) = (Host.Make("CubeA", -3).transform, Host.Make("CubeB", 3).transform, Host.Make("Target").transform);
         Host.Make("Basics").Add<Basics>(b => (b.cubeA, b.cubeB) = (mCubeA, mCubeB));
         Host.Make("Sequences").AddComponent<Sequences>().target = mTarget;
         PlayerLoop.Load("Tween");

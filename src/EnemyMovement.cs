@@ -155,12 +155,26 @@ public class EnemyMovement : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Enemies set to ATTACK_1_2_3 never attack.
-    /// </summary>
     void _Attack123()
     {
+        int[] attackState = new int[3];
 
+        mAttackTimer += Time.deltaTime;
+        attackState[0] = mAnim.GetInteger("Attack1");
+        attackState[1] = mAnim.GetInteger("Attack2");
+        attackState[2] = mAnim.GetInteger("Attack3");
+        float dist = (transform.position - mPlayer.transform.position).magnitude;
+        // A new attack starts only when none of Attack1, Attack2 and Attack3 is active.
+        if (mAttackTimer >= mTimeBetweenAttacks && attackState[0] == 0 && attackState[1] == 0 && attackState[2] == 0 && dist < mAttackDistance)
+        {
+            Vector3 run = new Vector3(mPlayer.transform.position.x - transform.position.x, 0f, 0f).normalized;
+            transform.LookAt(transform.position + run);
+
+            // i is 0, 1 or 2, which picks Attack1, Attack2 or Attack3.
+            int i = Random.Range(0, 3);
+            mAnim.SetInteger(string.Format("Attack{0}", (i+1)), ++attackState[i]);
+            mAttackTimer = 0f;
+        }
     }
 
     /// <summary>

@@ -25,9 +25,9 @@ public class ScoreManager : MonoBehaviour {
 
     public static void IncScore(int score)
     {
-        // The end value is fixed at the call, so two tweens running together each overwrite mScore
-        // and one increase is lost.
-        DOTween.To(() => mScore, x => mScore = x, mScore + score, 0.5f);
+        // Each tween adds only its own steps to mScore, so increases that overlap are all kept.
+        int added = 0;
+        DOTween.To(() => added, x => { mScore += x - added; added = x; }, score, 0.5f);
     }
 
     public static int getScore()

@@ -184,6 +184,7 @@ public class Transform : Component
     }
 
     public Transform root => mParent == null ? this : mParent.root;
+    public Transform GetChild(int index) => mChildren[index];
 
     public Vector3 position
     {
@@ -395,6 +396,7 @@ public static class Random
 {
     static System.Random sRandom = new System.Random();
 
+    public static void InitState(int seed) => sRandom = new System.Random(seed);
     public static int Range(int min, int max) => sRandom.Next(min, max);
 }
 

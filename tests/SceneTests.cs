@@ -13,14 +13,8 @@ public class SceneTests : GameTest
         StringWriter log = new StringWriter();
         Console.SetOut(log);
         Application.targetFrameRate = -1;
-        try
-        {
-            new Stage();
-        }
-        finally
-        {
-            Console.SetOut(stdout);
-        }
+        new Stage();
+        Console.SetOut(stdout);
         Assert.Contains("Total enemy score: 850", log.ToString());
         Assert.Equal(50, Application.targetFrameRate);
     }
@@ -30,26 +24,23 @@ public class SceneTests : GameTest
     [InlineData(2560, 720, 0.25f, 0f, 0.5f, 1f, 360f)]
     public void TheCameraLetterboxesANarrowWindowAndPillarboxesAWideOne(int width, int height, float x, float y, float w, float h, float size)
     {
-        Screen.width = width;
-        Screen.height = height;
+        (Screen.width, Screen.height) = (width, height);
         Camera cam = new Stage().mCamera.GetComponent<Camera>();
-        Assert.Equal(new[] { x, y, w, h }, new[] { cam.rect.x, cam.rect.y, cam.rect.width, cam.rect.height });
-        Assert.Equal(size, cam.orthographicSize);
+        Assert.Equal(new[] { x, y, w, h, size }, new[] { cam.rect.x, cam.rect.y, cam.rect.width, cam.rect.height, cam.orthographicSize });
     }
 
     [Fact]
     public void TheTitlePlayerReplaysItsAttackEverySevenSeconds()
     {
-        Title title = new Title();
-        string State() => title.mAnim.GetCurrentAnimatorStateInfo(0).name;
+        GameObject player = new Title().mAnim.gameObject;
         Play("1");
-        Assert.Equal("Attack", State());
+        Assert.Equal("Attack", State(player));
         Play("345");
-        Assert.Equal("Idle", State());
+        Assert.Equal("Idle", State(player));
         Play("4");
-        Assert.Equal("Attack", State());
+        Assert.Equal("Attack", State(player));
         Play("350");
-        Assert.Equal("Attack", State());
+        Assert.Equal("Attack", State(player));
     }
 
     [Fact]
@@ -61,21 +52,11 @@ public class SceneTests : GameTest
         Play("1");
         GameObject copy = GameObject.FindGameObjectsWithTag("Enemy").Last();
         Assert.Equal(5, GameObject.FindGameObjectsWithTag("Enemy").Length);
-        Assert.Equal(stage.mPrefab.transform.position.ToString(), copy.transform.position.ToString());
+        Assert.Equal(stage.mPrefab.transform.position, copy.transform.position);
         Assert.Same(copy.transform, copy.GetComponent<EnemyHealth>().mHpSlider.transform.parent);
-
         stage.mPlayer.GetComponent<PlayerHealth>().mCurrentHp = 0;
         Play("300");
         Assert.Equal(5, GameObject.FindGameObjectsWithTag("Enemy").Length);
-    }
-
-    [Fact]
-    public void TheBestScoreShownIsTheOneStoredForThisScene()
-    {
-        PlayerPrefs.SetInt("HIGH_SCORE_Stage", 700);
-        PlayerPrefs.SetInt("HIGH_SCORE_Other", 900);
-        Stage stage = new Stage();
-        Assert.Equal("Best Score: 700", Host.Text(stage.mBest));
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -14,17 +15,13 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", mPrefs);
-        Screen.width = 1280;
-        Screen.height = 720;
+        (Screen.width, Screen.height) = (1280, 720);
     }
 
     public void Dispose() => File.Delete(mPrefs);
 
-    protected static void Play(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            Host.Play(line);
-        }
-    }
+    protected static void Play(params string[] lines) => Array.ForEach(lines, l => Host.Play(l));
+    protected static GameObject Enemy(string name) => GameObject.FindGameObjectsWithTag("Enemy").First(e => e.name == name);
+    protected static Animator Anim(GameObject go) => go.GetComponent<Animator>();
+    protected static string State(GameObject go) => Anim(go).GetCurrentAnimatorStateInfo(0).name;
 }
