@@ -109,9 +109,9 @@ public class Stage
 
         Enemy("Enemy1", 12, EnemyMovement.AttackType.ATTACK_1, 30, 100);
         Enemy("Enemy2", 16, EnemyMovement.AttackType.ATTACK_1_2, 30, 100);
-        Enemy("Enemy3", 30, EnemyMovement.AttackType.ATTACK_1_2_3, 30, 150);
-        mBoss = Enemy("Boss", 40, EnemyMovement.AttackType.ATTACK_1_2_3, 60, 500).GetComponent<EnemyHealth>();
-        mPrefab = Enemy("Enemy", 34, EnemyMovement.AttackType.ATTACK_1_2, 30, 100);
+        Enemy("Enemy3", 28, EnemyMovement.AttackType.ATTACK_1_2_3, 30, 150);
+        mBoss = Enemy("Boss", 36, EnemyMovement.AttackType.ATTACK_1_2_3, 60, 500).GetComponent<EnemyHealth>();
+        mPrefab = Enemy("Enemy", 44, EnemyMovement.AttackType.ATTACK_1_2, 30, 100);
         PlayerLoop.KeepAsAsset(mPrefab);
         Host.Make("EnemyManager").Add<EnemyManager>(m => (m.mPlayer, m.mEnemy) = (mPlayer, mPrefab));
         Host.Make("GameClearManager").Add<GameClearManager>(m => (m.mGameClearText, m.mEnemyHealth) = (mClearText, mBoss));
