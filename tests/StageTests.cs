@@ -60,6 +60,7 @@ public class StageTests : GameTest
         Play("10 right");
         Assert.Equal(0.8f, X - x, 2);
         Assert.True(mPlayer.transform.position.y > 0.5f);
+        Anim(mPlayer).SetTrigger("JumpTrigger");
         HashSet<string> states = new HashSet<string>();
         PlayUntil(() =>
         {
@@ -68,6 +69,7 @@ public class StageTests : GameTest
         });
         Assert.Contains("Fall", states);
         Assert.Equal("Land", State(mPlayer));
+        Assert.False(Anim(mPlayer).GetBool("JumpTrigger"));
         Anim(mPlayer).SetTrigger("JumpTrigger");
         Play("15");
         Assert.Equal("Idle", State(mPlayer));
