@@ -33,8 +33,11 @@ public class Collider : Component
     public Vector3 ClosestPointOnBounds(Vector3 p) =>
         new Vector3(Math.Clamp(p.x, Min.x, Max.x), Math.Clamp(p.y, Min.y, Max.y), Math.Clamp(p.z, Min.z, Max.z));
 
-    internal bool Overlaps(Collider o) =>
-        Min.x < o.Max.x && o.Min.x < Max.x && Min.y < o.Max.y && o.Min.y < Max.y && Min.z < o.Max.z && o.Min.z < Max.z;
+    internal bool Overlaps(Collider o)
+    {
+        Vector3 min = Min, max = Max, oMin = o.Min, oMax = o.Max;
+        return min.x < oMax.x && oMin.x < max.x && min.y < oMax.y && oMin.y < max.y && min.z < oMax.z && oMin.z < max.z;
+    }
 }
 
 public class BoxCollider : Collider
@@ -95,7 +98,8 @@ public static class Physics
     {
         List<Collider> colliders = Colliders();
         List<Collider> ground = colliders.Where(c => !c.isTrigger && c.gameObject.layer == LayerMask.NameToLayer("Ground")).ToList();
-        foreach (Rigidbody rb in PlayerLoop.Live<Rigidbody>().Where(rb => !rb.isKinematic))
+        List<Rigidbody> bodies = PlayerLoop.Live<Rigidbody>();
+        foreach (Rigidbody rb in bodies.Where(rb => !rb.isKinematic))
         {
             rb.velocity += ((rb.useGravity ? sGravity : Vector3.zero) + rb.mAcceleration) * Time.deltaTime;
             rb.transform.position += rb.velocity * Time.deltaTime;
@@ -104,7 +108,7 @@ public static class Physics
                 ground.Where(g => g.gameObject != rb.gameObject && body.Overlaps(g)).ToList().ForEach(g => PushOut(rb, body, g));
             }
         }
-        PlayerLoop.Live<Rigidbody>().ForEach(rb => rb.mAcceleration = Vector3.zero);
+        bodies.ForEach(rb => rb.mAcceleration = Vector3.zero);
 
         // A pair with a trigger that starts to overlap sends OnTriggerEnter to both objects' scripts.
         HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
