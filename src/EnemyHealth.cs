@@ -34,7 +34,7 @@ public class EnemyHealth : MonoBehaviour {
     void Death()
     {
         // Colliders are turned off, so no further hits or triggers reach this enemy.
-        mHpSlider.enabled = false;
+        mHpSlider.gameObject.SetActive(false);
         mAnim.SetBool("IsDead", true);
         GetComponent<Rigidbody>().isKinematic = true;
         foreach(Collider col in GetComponents<Collider>())
@@ -49,8 +49,12 @@ public class EnemyHealth : MonoBehaviour {
 
     public void TakeDamage(int amount, Vector3 hitPoint)
     {
-        // HP is not clamped, so it can go very negative. A later hit still calls Death again and
-        // adds the score again.
+        // Once dead, more hits are ignored, so Death and its score run only once.
+        if (mCurrentHp <= 0)
+        {
+            return;
+        }
+
         mCurrentHp -= amount;
         mHpSlider.value = mCurrentHp;
         if(mCurrentHp <= 0)

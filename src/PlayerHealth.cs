@@ -30,8 +30,8 @@ public class PlayerHealth : MonoBehaviour {
 	// Update is called once per frame
 	void Update ()
     {
-        // Any Damage above zero locks movement until IdleBehaviour resets it.
-        mPlayerMovement.mStatus.isMovable = (mAnim.GetInteger("Damage") == 0);
+        // Any Damage above zero locks movement until IdleBehaviour resets it; a clear locks it for good.
+        mPlayerMovement.mStatus.isMovable = (mAnim.GetInteger("Damage") == 0) && !mPlayerMovement.mStatus.isCleared;
     }
 
     public void TakeDamage(int amount, Vector3 hitPoint)

@@ -14,6 +14,7 @@ public class PlayerStatus
     public bool isMovable = true;
     public bool isAttacking;
     public bool isDead;
+    public bool isCleared;
 
     public float inputHorizontal;
     public bool inputJump;
@@ -65,10 +66,10 @@ public class PlayerMovement : MonoBehaviour
     void inputs()
     {
         mStatus.inputHorizontal = CrossPlatformInputManager.GetAxisRaw("Horizontal");
-        // GetButtonDown is true for a single frame, so a press can be missed if no FixedUpdate
-        // runs in that frame.
-        mStatus.inputJump = CrossPlatformInputManager.GetButtonDown("Jump");
-        mStatus.inputAttack = CrossPlatformInputManager.GetButtonDown("Fire1");
+        // GetButtonDown is true for a single frame, so a press is kept until a physics step
+        // uses it; none is lost or used twice.
+        mStatus.inputJump |= CrossPlatformInputManager.GetButtonDown("Jump");
+        mStatus.inputAttack |= CrossPlatformInputManager.GetButtonDown("Fire1");
     }
 
     void FixedUpdate()
@@ -87,6 +88,7 @@ public class PlayerMovement : MonoBehaviour
         Landing();
         Attacking();
         Animating();
+        mStatus.inputJump = mStatus.inputAttack = false;
     }
 
     void Move()
@@ -214,6 +216,7 @@ public class PlayerMovement : MonoBehaviour
     public void GameClear()
     {
         // Only movement is stopped, but attacks still read input.
+        mStatus.isCleared = true;
         mStatus.isMovable = false;
     }
 

@@ -96,6 +96,9 @@ public class StageTests : GameTest
         mPlayer.transform.position = new Vector3(47, 0, 0);
         Play("40 right");
         Assert.True(mStage.mClearText.activeSelf);
+        float x = X;
+        Play("40 right");
+        Assert.Equal(x, X, 1);
     }
 
     [Fact]
