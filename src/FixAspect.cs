@@ -11,7 +11,7 @@ public class FixAspect : MonoBehaviour
         Camera cam = GetComponent<Camera>();
         // Zero mHeight divides by zero, so both fields must be set in the inspector.
         float targetAspect = mWidth / mHeight;
-        float windowAspect = (float)Screen.width * 1f / (float)Screen.height;
+        float windowAspect = (float)Screen.width / Screen.height;
         float scaleHeight = windowAspect / targetAspect;
 
         // The window is narrower than the target, so bars go at top and bottom. For example, with
@@ -19,7 +19,7 @@ public class FixAspect : MonoBehaviour
         if (1f > scaleHeight)
         {
             cam.rect = new Rect(0, (1f - scaleHeight) / 2f, 1f, scaleHeight);
-            cam.orthographicSize = (float)Screen.width / 2f;
+            cam.orthographicSize = Screen.width / 2f;
         }
 
         else
@@ -28,7 +28,7 @@ public class FixAspect : MonoBehaviour
             // width for side bars.
             scaleHeight = 1f / scaleHeight;
             cam.rect = new Rect((1f - scaleHeight) / 2f, 0, scaleHeight, 1);
-            cam.orthographicSize = (float)Screen.height / 2f;
+            cam.orthographicSize = Screen.height / 2f;
         }
 	}
 }
