@@ -29,11 +29,11 @@ public class EnemyAttackArea : MonoBehaviour
                 stateInfo.normalizedTime > mAttackStartTime &&
                 stateInfo.normalizedTime < mAttackEndTime)
             {
-                PlayerHealth eh = other.gameObject.GetComponent<PlayerHealth>();
+                PlayerHealth ph = other.gameObject.GetComponent<PlayerHealth>();
                 // Player-tagged objects without PlayerHealth still get the particle.
-                if(eh)
+                if(ph)
                 {
-                    eh.TakeDamage(mPower, transform.position);
+                    ph.TakeDamage(mPower, transform.position);
                 }
 
                 if(mHitParticle)

@@ -143,7 +143,7 @@ public class PlayerMovement : MonoBehaviour
     {
         // The sphere starts 0.5 above the pivot, so a hit closer than 0.45 means the feet are
         // within about 0.05 of the ground.
-        float mGroundDistance = 0.45f;
+        float groundDistance = 0.45f;
 
         mStatus.isGrounded = false;
         mStatus.canJump = false;
@@ -156,7 +156,7 @@ public class PlayerMovement : MonoBehaviour
             Debug.DrawLine(transform.position + Vector3.up * 0.5f, hit.point, Color.red);
             mDistanceToGround = hit.distance;
 
-            if (mDistanceToGround < mGroundDistance)
+            if (mDistanceToGround < groundDistance)
             {
                 mStatus.isGrounded = true;
                 mStatus.canJump = true;
